@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it only tags a GameObject as carrying this type.
+/// </summary>
+public class ItemGO : MonoBehaviour
+{
+
+}

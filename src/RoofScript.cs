@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoofScript : MonoBehaviour
+{
+    public GameObject scaler;
+}
