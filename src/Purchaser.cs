@@ -39,7 +39,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
     // Use this for initialization
     public void InitializePurchasing()
     {
-        IsInitialized();
+        pNoAds = Var.IsIos() ? product_NoAds_ios : product_NoAds_android;
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(pNoAds, ProductType.NonConsumable);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     private static IStoreController m_StoreController;
@@ -160,7 +163,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
 	public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
 	{
-    }
+		m_StoreController = controller;
+		m_StoreExtensionProvider = extensions;
+	}
 
 
 	public void OnInitializeFailed(InitializationFailureReason error)

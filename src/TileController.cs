@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Umeng.GA;
+using static Umeng.GA;
 using UnityEngine;
 
 public class TileController : MonoBehaviour {

@@ -52,7 +52,7 @@ public class UICity : MonoBehaviour
         materialPanel.Hide();
     }
 
-    public void UpgradeBuilding(Building _target)
+    public void UpgradeBuilding(Building _target = null)
     {
         mainMenu.Hide();
         upgradeGroup.ShowWithBuilding(_target);
@@ -94,6 +94,7 @@ public class UICity : MonoBehaviour
             // Tiles unlock only after the player confirms.
             confirPanel.Show(string.Format("是否消耗 {0} 解锁一块新区域？", CityManager.Instance.unlockTileModels[Var.GetMapUnlockCount()].ToString()), () =>
              {
+                 Var.ConsumeItems(CityManager.Instance.unlockTileModels[Var.GetMapUnlockCount()].unlockConsumes);
                  TileMapManager.Instance.UnlockNewTiles();
              });
         }

@@ -34,6 +34,7 @@ public class UIGameplay : MonoBehaviour
         trans.anchoredPosition3D = new Vector3(200, trans.anchoredPosition3D.y, trans.anchoredPosition3D.z );
         trans.DOAnchorPosX(-80, 0.5f).SetEase(Ease.OutElastic, 1, 0.75f);
         skipWallButton.SetActive(true);
+        skipWallButton.GetComponent<Button>().interactable = true;
     }
 
     public void hideSkipWallButton()

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Umeng.GA;
+using static Umeng.GA;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

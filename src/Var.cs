@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using I2.Loc;
-using Umeng.GA;
+using static Umeng.GA;
 
 public class Var
 {
@@ -23,7 +23,8 @@ public class Var
         RED,
         SKY_BLUE,
         VIOLET,
-        GREEN
+        GREEN,
+        BLUE
     };
 
     private int _paintCount;

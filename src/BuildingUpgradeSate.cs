@@ -1,0 +1,6 @@
+public enum BuildingUpgradeSate
+{
+    OK,
+    MAX_LEVLE,
+    CURRENCY_NOT_ENOUGH
+}

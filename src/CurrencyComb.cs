@@ -1,0 +1,5 @@
+public class CurrencyComb
+{
+    public ItemType currencyType;
+    public float currencyNum;
+}

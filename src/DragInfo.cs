@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DragInfo
+{
+    public GameObject target;
+
+    public void Clear()
+    {
+        target = null;
+    }
+}

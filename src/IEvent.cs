@@ -1,0 +1,6 @@
+public interface IEvent
+{
+    string type { get; }
+
+    UnityEngine.Object sender { get; set; }
+}

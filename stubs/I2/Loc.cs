@@ -1,0 +1,4 @@
+// Stand-in for I2 Localization: only `using` names it.
+namespace I2.Loc
+{
+}

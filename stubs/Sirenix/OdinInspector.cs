@@ -1,0 +1,4 @@
+// Stand-in for Odin Inspector: only `using` names it.
+namespace Sirenix.OdinInspector
+{
+}

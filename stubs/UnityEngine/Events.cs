@@ -1,0 +1,26 @@
+// Stand-in for Unity's UnityEngine.Events: UnityAction and UnityEvent, listeners called in the order added.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => calls.Add(call);
+
+        public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
+
+        public void RemoveAllListeners() => calls.Clear();
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+}

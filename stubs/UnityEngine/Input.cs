@@ -1,0 +1,71 @@
+// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: touches, mouse and keys fed by the host frame by frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        static Touch[] current = new Touch[0];
+        static bool mouseHeld, mouseWasHeld;
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+
+        public static Touch[] touches => (Touch[])current.Clone();
+        public static int touchCount => current.Length;
+        public static Vector3 mousePosition { get; private set; }
+
+        public static Touch GetTouch(int index) => current[index];
+        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
+        public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !mouseWasHeld;
+        public static bool GetMouseButtonUp(int button) => button == 0 && !mouseHeld && mouseWasHeld;
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+
+        public static void SetTouches(params Touch[] touches)
+        {
+            current = touches ?? new Touch[0];
+        }
+
+        public static void SetMouse(bool held, Vector3 position)
+        {
+            mouseHeld = held;
+            mousePosition = position;
+        }
+
+        public static void PressKey(KeyCode key)
+        {
+            keysDown.Add(key);
+        }
+
+        public static void EndFrame()
+        {
+            mouseWasHeld = mouseHeld;
+            keysDown.Clear();
+        }
+    }
+}
