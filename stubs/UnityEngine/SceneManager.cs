@@ -33,6 +33,8 @@ namespace UnityEngine.SceneManagement
         static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
         static Scene active;
 
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
         public static Scene GetActiveScene() => active;
 
         // As in Unity, the scene is there from the next frame.
@@ -100,6 +102,7 @@ namespace UnityEngine.SceneManagement
                     Engine.Refresh(g);
                 }
             }
+            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
     }
 }
