@@ -39,6 +39,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
     // Use this for initialization
     public void InitializePurchasing()
     {
+        if (IsInitialized())
+        {
+            return;
+        }
         pNoAds = Var.IsIos() ? product_NoAds_ios : product_NoAds_android;
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         builder.AddProduct(pNoAds, ProductType.NonConsumable);

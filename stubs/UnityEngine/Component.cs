@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
@@ -28,6 +27,5 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
     }
 }

@@ -13,9 +13,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
 
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {

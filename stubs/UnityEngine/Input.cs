@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: touches, mouse and keys fed by the host frame by frame.
+// Stand-in for Unity's UnityEngine.Input, Touch, TouchPhase and KeyCode: touches and keys fed by the host frame by frame; the mouse follows the first touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,28 +33,22 @@ namespace UnityEngine
     public static class Input
     {
         static Touch[] current = new Touch[0];
-        static bool mouseHeld, mouseWasHeld;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Touch[] touches => (Touch[])current.Clone();
         public static int touchCount => current.Length;
-        public static Vector3 mousePosition { get; private set; }
+        // A phone has no mouse: as in Unity, the first touch stands in for it.
+        public static Vector3 mousePosition => current.Length > 0 ? current[0].position : Vector2.zero;
 
         public static Touch GetTouch(int index) => current[index];
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !mouseWasHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !mouseHeld && mouseWasHeld;
+        public static bool GetMouseButton(int button) => button == 0 && current.Length > 0;
+        public static bool GetMouseButtonDown(int button) => GetMouseButton(button) && current[0].phase == TouchPhase.Began;
+        public static bool GetMouseButtonUp(int button) => GetMouseButton(button) && current[0].phase == TouchPhase.Ended;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         public static void SetTouches(params Touch[] touches)
         {
             current = touches ?? new Touch[0];
-        }
-
-        public static void SetMouse(bool held, Vector3 position)
-        {
-            mouseHeld = held;
-            mousePosition = position;
         }
 
         public static void PressKey(KeyCode key)
@@ -64,7 +58,6 @@ namespace UnityEngine
 
         public static void EndFrame()
         {
-            mouseWasHeld = mouseHeld;
             keysDown.Clear();
         }
     }

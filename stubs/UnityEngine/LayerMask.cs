@@ -20,7 +20,6 @@ namespace UnityEngine
             return layer;
         }
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
 
         public static int GetMask(params string[] layerNames)
         {

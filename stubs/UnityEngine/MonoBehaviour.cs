@@ -184,6 +184,5 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.name == methodName);
 
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.name == methodName);
     }
 }

@@ -62,21 +62,9 @@ namespace UnityEngine
             g.keep = true;
         }
 
-        public static Object Instantiate(Object original) => Serializer.Clone(original, null, false, default, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Clone(original, null, false, default, default);
 
-        public static Object Instantiate(Object original, Transform parent) => Serializer.Clone(original, parent, false, default, default);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Serializer.Clone(original, null, true, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Serializer.Clone(original, parent, true, position, rotation);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serializer.Clone(original, parent, false, default, default);
 
         public static T FindObjectOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().FirstOrDefault();
 

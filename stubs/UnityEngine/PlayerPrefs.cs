@@ -78,12 +78,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Save();
-        }
-
         public static void Save()
         {
             string path = FilePath;

@@ -35,8 +35,6 @@ namespace UnityEngine.SceneManagement
 
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() => active;
-
         // As in Unity, the scene is there from the next frame.
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {

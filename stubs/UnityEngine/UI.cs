@@ -166,7 +166,6 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
 
-        public virtual bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable
