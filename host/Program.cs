@@ -23,7 +23,14 @@ namespace Host
             string line;
             while (!Engine.Quitting && (line = Console.ReadLine()) != null)
             {
-                Command(line, Console.Out);
+                try
+                {
+                    Command(line, Console.Out);
+                }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+                {
+                    Console.WriteLine("bad command: " + line);
+                }
             }
             if (!Engine.Quitting)
             {
@@ -89,7 +96,7 @@ case "wait": Engine.Run(Number(words[1])); break;
         {
             var button = Object.FindObjectsOfType<Button>()
                 .Where(b => b.gameObject.activeInHierarchy && b.interactable && b.enabled
-                    && (Matches(b.transform, name) || b.GetComponentsInChildren<Text>().Any(t => t.text == name)))
+                    && (Matches(b.transform, name) || Labelled(b, name)))
                 .OrderBy(b => Path(b.transform) == name ? 0 : 1).FirstOrDefault();
             if (button == null)
             {
@@ -108,6 +115,14 @@ case "wait": Engine.Run(Number(words[1])); break;
             }
             button.onClick.Invoke();
             Engine.Step();
+        }
+
+        // A button by its label (免费), or by a label of its row before its name (花店/LevelUpButton).
+        static bool Labelled(Button b, string name)
+        {
+            var cut = name.LastIndexOf('/');
+            return b.GetComponentsInChildren<Text>().Any(t => t.text == name)
+                || cut > 0 && b.name == name.Substring(cut + 1) && b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == name.Substring(0, cut));
         }
 
         static bool Matches(Transform t, string name)
@@ -135,7 +150,8 @@ case "wait": Engine.Run(Number(words[1])); break;
                 "left" => new Vector2(-400, 0),
                 "right" => new Vector2(400, 0),
                 "up" => new Vector2(0, 400),
-                _ => new Vector2(0, -400),
+                "down" => new Vector2(0, -400),
+                _ => throw new ArgumentException(side),
             };
             Touch(from, from + by, 0);
         }

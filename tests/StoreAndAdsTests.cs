@@ -38,7 +38,7 @@ public class StoreAndAdsTests : EngineTest
         {
             Host.Program.Command("click Settings", Console.Out);
             Host.Program.Command("click Settings/RemoveAds", Console.Out);
-            Engine.Run(0.5f);
+            Engine.Run(1);
             Console.WriteLine("price " + purchaser.GetPrice("housepaint.game.noads"));
             purchaser.RestorePurchases();
             Application.platform = RuntimePlatform.IPhonePlayer;

@@ -160,9 +160,15 @@ namespace UnityEngine.Purchasing
                 products = new ProductCollection(all);
             }
 
+            // The store's own purchase screen stays up for half a second before it answers.
+            static void After(int frames, Action action)
+            {
+                Engine.Later(frames > 1 ? () => After(frames - 1, action) : action);
+            }
+
             public void InitiatePurchase(Product product)
             {
-                Engine.Later(() =>
+                After(30, () =>
                 {
                     if (TestPaid)
                     {
