@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// Jobs 1 to 13 and 31 of JOBS.md (start, menu, paint game, composer), each played from the start in
+// The jobs of the start, the menu, the paint game and the composer, each played from the start in
 // its own host process as a user would: commands in, log and screen text out.
 public class GameplayJobsTests
 {
