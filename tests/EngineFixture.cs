@@ -48,13 +48,7 @@ public abstract class EngineTest : IDisposable
         File.Delete(prefs);
     }
 
-    protected static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.SetActive(active);
-        return go.AddComponent<T>();
-    }
+    protected static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component => Host.SceneKit.Add<T>(name, parent, active);
 
     protected static void Near(Vector3 expected, Vector3 actual)
     {
