@@ -88,23 +88,7 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (!active)
-            {
-                return;
-            }
-            if (complete && loops >= 0)
-            {
-                Goto(float.MaxValue);
-            }
-            bool fire = complete && loops >= 0 && active;
-            active = false;
-            if (fire && onComplete != null)
-            {
-                onComplete();
-            }
-        }
+        public void Kill() => active = false;
 
         public Tween Play() => this;
     }
@@ -174,6 +158,7 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => Add(new Sequence());
 
+        // The game only kills without completing (complete is always false).
         public static int Kill(object targetOrId, bool complete = false)
         {
             int count = 0;
@@ -181,7 +166,7 @@ namespace DG.Tweening
             {
                 if (t.active && (ReferenceEquals(t.target, targetOrId) || Equals(t.id, targetOrId)))
                 {
-                    t.Kill(complete);
+                    t.Kill();
                     count++;
                 }
             }
@@ -350,6 +335,6 @@ namespace DG.Tweening
             return DOTween.Make(t, duration, null, p => t.text = end.Substring(0, (int)Math.Round(end.Length * Math.Min(p, 1f))));
         }
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
     }
 }

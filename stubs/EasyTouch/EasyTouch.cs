@@ -6,7 +6,7 @@ public class EasyTouch : MonoBehaviour
 {
     public enum GestureType
     {
-        None, Tap, Swipe
+        None
     }
 
     public enum SwipeDirection
@@ -20,8 +20,8 @@ public class EasyTouch : MonoBehaviour
     public static event SwipeEndHandler On_SwipeEnd;
 
     // A touch that moves farther than this (pixels) is a swipe; a tap is shorter than longTapTime.
-    public float stationaryTolerance = 15;
-    public float longTapTime = 1;
+    const float stationaryTolerance = 15;
+    const float longTapTime = 1;
 
     readonly Dictionary<int, (Vector2 position, float time)> starts = new Dictionary<int, (Vector2 position, float time)>();
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class SayKit
 {
-    public static SayKitConfig config;
+    static SayKitConfig config;
     // No server here: the remote config is SayKitGameConfig's defaults.
     public static SayKitGameConfig gameConfig = new SayKitGameConfig();
 

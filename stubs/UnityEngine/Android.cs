@@ -1,9 +1,7 @@
 // Stand-in for Unity's AndroidJavaObject/AndroidJavaClass: UnityPlayer's currentActivity plays the phone's activity and its ad network; calls are logged, a shown video is reported watched on the next frame.
-using System;
-
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         readonly string className;
 
@@ -28,10 +26,6 @@ namespace UnityEngine
                 return (FieldType)(object)new AndroidJavaObject("android.app.Activity");
             }
             return default;
-        }
-
-        public void Dispose()
-        {
         }
     }
 

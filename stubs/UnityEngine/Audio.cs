@@ -3,19 +3,14 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public float length { get; private set; }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name };
         }
     }
 
     public sealed class AudioSource : Behaviour
     {
-        bool playing, started;
-        float end;
-
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1;
@@ -23,15 +18,11 @@ namespace UnityEngine
         // The name of the clip last started by Play or PlayOneShot (not a Unity member: what a test listens for).
         public string lastPlayedClip { get; private set; }
 
-        public bool isPlaying => playing && isActiveAndEnabled && ((started && loop) || Time.time < end);
-
         // Play and PlayOneShot sound only while the source is active and enabled.
         public void Play()
         {
             if (isActiveAndEnabled && clip != null)
             {
-                playing = started = true;
-                end = Time.time + clip.length;
                 lastPlayedClip = clip.name;
             }
         }
@@ -40,13 +31,13 @@ namespace UnityEngine
         {
             if (isActiveAndEnabled && clip != null)
             {
-                playing = true;
-                end = Mathf.Max(end, Time.time + clip.length);
                 lastPlayedClip = clip.name;
             }
         }
 
-        public void Stop() => playing = started = false;
+        public void Stop()
+        {
+        }
     }
 }
 

@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.Camera: main, orthographic or pinhole projection from its transform, screen/viewport/world conversions.
+// Stand-in for Unity's UnityEngine.Camera: main, orthographic projection from its transform, screen/viewport/world conversions.
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
-        public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The enabled camera tagged "MainCamera" among the active ones.
@@ -25,17 +23,12 @@ namespace UnityEngine
             }
         }
 
-        // Half width and height of the view at a depth in front of the camera.
-        Vector2 Half(float depth)
-        {
-            float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
-            return new Vector2(h * aspect, h);
-        }
+        // Half width and height of the view.
+        Vector2 half => new Vector2(orthographicSize * aspect, orthographicSize);
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            Vector2 half = Half(p.z);
             return new Vector3(p.x / half.x * 0.5f + 0.5f, p.y / half.y * 0.5f + 0.5f, p.z);
         }
 
@@ -45,13 +38,12 @@ namespace UnityEngine
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
 
-        // A ray from the near plane through the screen point: along forward when orthographic, from the eye otherwise.
+        // A ray from the camera's plane through the screen point, along forward.
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector2 half = Half(nearClipPlane);
-            Vector3 near = new Vector3((position.x / Screen.width * 2 - 1) * half.x, (position.y / Screen.height * 2 - 1) * half.y, nearClipPlane);
+            Vector3 p = new Vector3((position.x / Screen.width * 2 - 1) * half.x, (position.y / Screen.height * 2 - 1) * half.y, 0);
             Quaternion r = transform.rotation;
-            return new Ray(transform.position + r * near, r * (orthographic ? Vector3.forward : near));
+            return new Ray(transform.position + r * p, r * Vector3.forward);
         }
     }
 }

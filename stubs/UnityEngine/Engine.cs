@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        internal static readonly List<(Object obj, float time)> destroyQueue = new List<(Object obj, float time)>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static int suspended;
         static readonly List<Action> later = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -24,17 +24,20 @@ namespace UnityEngine
 
         public static void Start(string firstScene)
         {
-            foreach (Type t in initialized ? Type.EmptyTypes : typeof(Engine).Assembly.GetTypes())
+            if (!initialized)
             {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (Type t in typeof(Engine).Assembly.GetTypes())
                 {
-                    if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        m.Invoke(null, null);
+                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()?.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)
+                        {
+                            m.Invoke(null, null);
+                        }
                     }
                 }
+                initialized = true;
             }
-            initialized = true;
             SceneManager.Load(firstScene);
         }
 
@@ -77,14 +80,11 @@ namespace UnityEngine
                 }
             }
             Each(list, "LateUpdate");
-            for (int i = 0; i < destroyQueue.Count; i++)
+            while (destroyQueue.Count > 0)
             {
-                if (destroyQueue[i].time <= Time.time + 1e-4f)
-                {
-                    Object o = destroyQueue[i].obj;
-                    destroyQueue.RemoveAt(i--);
-                    DestroyNow(o);
-                }
+                Object o = destroyQueue[0];
+                destroyQueue.RemoveAt(0);
+                DestroyNow(o);
             }
             Input.EndFrame();
         }

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
 
-
-
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())

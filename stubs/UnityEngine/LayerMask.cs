@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static readonly List<string> names = new List<string> { "Default", "", "", "", "", "UI", "", "" };
 
-        public int value;
-
         public static int NameToLayer(string layerName)
         {
             int layer = names.IndexOf(layerName);
@@ -19,7 +17,6 @@ namespace UnityEngine
             }
             return layer;
         }
-
 
         public static int GetMask(params string[] layerNames)
         {
@@ -34,8 +31,5 @@ namespace UnityEngine
             }
             return mask;
         }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 }

@@ -162,16 +162,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Call(methodName));
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine) => routines.FindAll(c => c.routine == routine).ForEach(c => c.done = true);
-
         public void StopAllCoroutines()
         {
             routines.ForEach(c => c.done = true);
@@ -181,8 +171,5 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time));
 
         public void CancelInvoke() => invokes.Clear();
-
-        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.name == methodName);
-
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object: name, instance id, Destroy at the end of the frame, DontDestroyOnLoad, Instantiate, FindObjectOfType and the "fake null" of destroyed objects.
+// Stand-in for Unity's UnityEngine.Object: name, Destroy at the end of the frame, DontDestroyOnLoad, Instantiate, FindObjectOfType and the "fake null" of destroyed objects.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => id;
 
         internal Object Copy()
         {
@@ -37,13 +36,11 @@ namespace UnityEngine
             return copy;
         }
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if ((object)obj != null)
             {
-                Engine.destroyQueue.Add((obj, Time.time + t));
+                Engine.destroyQueue.Add(obj);
             }
         }
 
@@ -62,9 +59,9 @@ namespace UnityEngine
             g.keep = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Clone(original, null, false, default, default);
+        public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Clone(original, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serializer.Clone(original, parent, false, default, default);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serializer.Clone(original, parent);
 
         public static T FindObjectOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().FirstOrDefault();
 

@@ -34,14 +34,6 @@ namespace UnityEngine
     {
         Material shared;
 
-        public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set { shared = value; }
-        }
-
         // This renderer's own instance, made from the shared one on first use. A copied renderer
         // still points at the original's instance, so it makes its own too.
         public Material material
@@ -73,20 +65,11 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        bool playing;
-
         public Color startColor { get; set; } = Color.white;
-        public bool isPlaying => playing && gameObject.activeInHierarchy;
 
         public void Play()
         {
-            if (gameObject.activeInHierarchy)
-            {
-                playing = true;
-            }
         }
-
-        public void Stop() => playing = false;
     }
 }
 

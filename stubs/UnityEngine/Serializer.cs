@@ -76,7 +76,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if ((object)source == null)
@@ -102,10 +102,10 @@ namespace UnityEngine
                 }
                 copy.name = source.name + "(Clone)";
                 copy.transform.SetParent(parent, false);
-                if (parent == null || place)
+                if (parent == null)
                 {
-                    copy.transform.position = place ? position : source.transform.position;
-                    copy.transform.rotation = place ? rotation : source.transform.rotation;
+                    copy.transform.position = source.transform.position;
+                    copy.transform.rotation = source.transform.rotation;
                 }
             }
             finally

@@ -4,13 +4,12 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; } = 1f / 60f;
+        public static float deltaTime => 1f / 60f;
         public static int frameCount { get; private set; }
 
         public static void Tick()
         {
             frameCount++;
-            deltaTime = 1f / 60f;
             time = frameCount / 60f;
         }
     }

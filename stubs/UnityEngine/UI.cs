@@ -13,31 +13,18 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
-        // The screen point is carried onto the rect's plane (straight along z without a camera, along
-        // the camera's ray with one) and tested against the rect in its local space.
+        // Without a camera (the only use here) the screen point is carried straight along z onto the
+        // rect's plane and tested in its local space against sizeDelta, centred on the pivot.
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
-            Ray ray = cam == null ? new Ray(new Vector3(screenPoint.x, screenPoint.y, 0), Vector3.forward) : cam.ScreenPointToRay(screenPoint);
-            Vector3 normal = rect.rotation * Vector3.back;
-            float along = Vector3.Dot(ray.direction, normal);
-            if (Mathf.Abs(along) < 1e-6f)
+            Vector3 origin = screenPoint, normal = rect.rotation * Vector3.back;
+            if (Mathf.Abs(normal.z) < 1e-6f)
             {
                 return false;
             }
-            Vector3 local = rect.InverseTransformPoint(ray.origin + ray.direction * (Vector3.Dot(rect.position - ray.origin, normal) / along));
-            Vector2 size = Size(rect), pivot = rect.pivot;
-            return local.x >= -pivot.x * size.x && local.x <= (1 - pivot.x) * size.x && local.y >= -pivot.y * size.y && local.y <= (1 - pivot.y) * size.y;
-        }
-
-        // sizeDelta plus the share of the parent's size the anchors span.
-        static Vector2 Size(RectTransform rect)
-        {
-            if (!(rect.parent is RectTransform parent))
-            {
-                return rect.sizeDelta;
-            }
-            Vector2 p = Size(parent), span = rect.anchorMax - rect.anchorMin;
-            return rect.sizeDelta + new Vector2(p.x * span.x, p.y * span.y);
+            Vector3 local = rect.InverseTransformPoint(origin + Vector3.forward * (Vector3.Dot(rect.position - origin, normal) / normal.z));
+            Vector2 half = rect.sizeDelta * 0.5f;
+            return Mathf.Abs(local.x) <= half.x && Mathf.Abs(local.y) <= half.y;
         }
     }
 }
@@ -60,7 +47,6 @@ namespace UnityEngine.UI
         public static Material defaultGraphicMaterial => defaultUI ??= new Material { name = "Default UI Material" };
 
         public virtual Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
 
         public virtual Material material
         {
@@ -91,28 +77,8 @@ namespace UnityEngine.UI
         protected Material m_MaskMaterial;
         [System.NonSerialized]
         protected int m_StencilValue;
-        int parents;
 
         public bool maskable { get; set; } = true;
-
-        // Stands in for OnTransformParentChanged: a new parent chain recounts the stencil.
-        public override Material materialForRendering
-        {
-            get
-            {
-                int chain = 17;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    chain = chain * 31 + t.GetInstanceID();
-                }
-                if (chain != parents)
-                {
-                    parents = chain;
-                    RecalculateMasking();
-                }
-                return base.materialForRendering;
-            }
-        }
 
         protected override void OnEnable() => RecalculateMasking();
 
@@ -165,7 +131,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-
     }
 
     public class Button : Selectable

@@ -6,12 +6,12 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable, NonConsumable, Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete, Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
@@ -36,7 +36,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IExtensionProvider
@@ -53,12 +52,10 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = storeSpecificId = id;
-            this.type = type;
         }
     }
 
@@ -77,7 +74,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public bool hasReceipt { get; internal set; }
 
         internal Product(ProductDefinition definition)
         {
@@ -131,7 +127,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -172,7 +168,6 @@ namespace UnityEngine.Purchasing
                 {
                     if (TestPaid)
                     {
-                        product.hasReceipt = true;
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
                     }
                     else
@@ -180,11 +175,6 @@ namespace UnityEngine.Purchasing
                         listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
                     }
                 });
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(products.WithID(productId));
             }
 
             public T GetExtension<T>()
