@@ -4,10 +4,8 @@ using static Host.SceneKit;
 
 namespace Host
 {
-    /// <summary>
-    /// CityScene: the map, its camera and managers, the city UI with its panels, and the prefabs
-    /// the scene hands to them (kept under an inactive holder, so only their copies run).
-    /// </summary>
+    // CityScene: the map, its camera and managers, the city UI with its panels, and the prefabs
+    // the scene hands to them (kept under an inactive holder, so only their copies run).
     public static class CityScene
     {
         public static void Build()
@@ -99,7 +97,7 @@ namespace Host
             var materials = Panel<MaterialPanel>("MaterialPanel", ui.transform);
             materials.itemIds = new[] { 101, 102, 103, 201, 202, 203, 204 };
             materials.itemContainer = Ui("Items", materials.transform).transform;
-            materials.matItemPrefab = RewardItem("MaterialItem", prefabs, true);
+            materials.matItemPrefab = RewardItem("MaterialItem", prefabs, true).gameObject;
             Button("MaterialCloseButton", materials.transform, materials.OnCloseBtnClick);
             ui.materialPanel = materials;
 
@@ -107,7 +105,7 @@ namespace Host
             offline.rewardGroup = Ui<UIRewardGroup>("Rewards", offline.transform);
             offline.rewardGroup.rewardTipGroup = Label("Tip", offline.rewardGroup.transform, "离线收益").gameObject;
             offline.rewardGroup.content = Ui("Content", offline.rewardGroup.transform).transform;
-            offline.rewardGroup.itemClaimPrefab = RewardItem("RewardItem", prefabs, false);
+            offline.rewardGroup.itemClaimPrefab = RewardItem("RewardItem", prefabs).gameObject;
             Button("OfflineClaimButton", offline.transform, offline.OnClaimClick);
             Button("OfflineDoubleButton", offline.transform, offline.OnAdClaimClick);
             ui.offlinePanel = offline;
@@ -222,22 +220,6 @@ namespace Host
             row.disableUpgradeBtn.interactable = false;
             row.freeUpgradeGroup = Label("FreeUpgrade", row.transform, "免费升级", false).gameObject;
             return row.gameObject;
-        }
-
-        // One item of a reward or material list: icon, count and id.
-        static GameObject RewardItem(string name, Transform holder, bool material)
-        {
-            var item = Ui<UIRewardItem>(name, holder);
-            item.icon = Ui<Image>("Icon", item.transform);
-            item.countTxt = Label("Count", item.transform);
-            item.itemIdTxt = Label("Id", item.transform);
-            if (material)
-            {
-                var matItem = item.gameObject.AddComponent<UIMaterialItem>();
-                matItem.icon = item.icon;
-                matItem.count = item.countTxt;
-            }
-            return item.gameObject;
         }
     }
 }

@@ -3,7 +3,7 @@ using static Host.SceneKit;
 
 namespace Host
 {
-    // ComposerScene: every wall the default levels config names, laid out under the composer's level parent.
+    // ComposerScene: the walls the scene holds, laid out under the composer's level parent.
     public static class ComposerScene
     {
         public static void Build()
@@ -11,15 +11,12 @@ namespace Host
             var composer = Add<ComposerController>("ComposerController");
             composer.levelParent = Obj("Level");
             var x = 0f;
-            foreach (var house in Var.ParseJson<Houses>(new SayKitGameConfig().levels_from_launchcer).houses)
+            foreach (var path in new[] { "Walls/4x4/1", "Walls/4x5/12", "Walls/4x4/filled/1", "Walls/4x5/filled/2" })
             {
-                foreach (var path in house.walls)
-                {
-                    var wall = Object.Instantiate(Resources.Load<GameObject>(path), composer.levelParent.transform);
-                    wall.name = path.Substring("Walls/".Length).Replace('/', '-');
-                    wall.transform.localPosition = new Vector3(x, 0, 0);
-                    x += 6;
-                }
+                var wall = Object.Instantiate(Resources.Load<GameObject>(path), composer.levelParent.transform);
+                wall.name = path.Substring("Walls/".Length).Replace('/', '-');
+                wall.transform.localPosition = new Vector3(x, 0, 0);
+                x += 6;
             }
             Camera(new Vector3(x / 2 - 3, 20, 0), x);
         }

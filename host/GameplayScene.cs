@@ -112,13 +112,13 @@ namespace Host
             var rateState = rate.rateButton.gameObject.AddComponent<AndroidRateButtonHelper>();
             rateState.activeState = Label("On", rate.rateButton.transform, "去评分", false).gameObject;
             rateState.inactiveState = Label("Off", rate.rateButton.transform, "请选择星级").gameObject;
-            rate.closeButton = Button("Close", rate.popup.transform, game.didSelectRateClose);
+            rate.closeButton = Button("Close", rate.popup.transform, () => rate.gameObject.SetActive(false));
 
             var exit = game.exitPopup = Ui<ExitLayerController>("ExitPopup", canvas, false);
             exit.popup = Ui("Popup", exit.transform);
             Label("Title", exit.popup.transform, "确定要退出游戏吗？");
-            exit.yesButton = Button("Yes", exit.popup.transform, game.didSelectExitYes).gameObject;
-            exit.noButton = Button("No", exit.popup.transform, game.didSelectExitNo).gameObject;
+            exit.yesButton = Button("Yes", exit.popup.transform, Application.Quit).gameObject;
+            exit.noButton = Button("No", exit.popup.transform, () => exit.gameObject.SetActive(false)).gameObject;
 
             var buying = game.purchasesLoading = Ui<PurchasesLoadingController>("PurchasesLoading", canvas, false);
             buying.progressCircle = Ui<Image>("ProgressCircle", buying.transform);
@@ -133,16 +133,6 @@ namespace Host
         static LevelDropConfig Blueprint(int level, int itemId)
         {
             return new LevelDropConfig { levelId = level, itemId = itemId };
-        }
-
-        // The reward item: an icon, its count and its id.
-        static UIRewardItem RewardItem(string name, Transform parent)
-        {
-            var item = Ui<UIRewardItem>(name, parent);
-            item.icon = Ui<Image>("Icon", item.transform);
-            item.countTxt = Label("Count", item.transform);
-            item.itemIdTxt = Label("ItemId", item.transform);
-            return item;
         }
     }
 }

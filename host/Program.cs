@@ -12,9 +12,7 @@ using Object = UnityEngine.Object;
 
 namespace Host
 {
-    /// <summary>
-    /// The start: builds the scenes, runs the frames and plays the commands a user types.
-    /// </summary>
+    // The start: builds the scenes, runs the frames and plays the commands a user types.
     public static class Program
     {
         public static void Main(string[] args)
@@ -62,7 +60,7 @@ namespace Host
             var rest = string.Join(" ", words.Skip(1));
             switch (words[0])
             {
-case "wait": Engine.Run(Number(words[1])); break;
+                case "wait": Engine.Run(Number(words[1])); break;
                 case "click": Click(rest, output); break;
                 case "tap":
                     var point = words.Length == 3 ? new Vector2(Number(words[1]), Number(words[2])) : ScreenPointOf(rest);
@@ -114,7 +112,10 @@ case "wait": Engine.Run(Number(words[1])); break;
                 handler.OnPointerUp(data);
             }
             button.onClick.Invoke();
-            Engine.Step();
+            if (!Engine.Quitting)
+            {
+                Engine.Step();
+            }
         }
 
         // A button by its label (免费), or by a label of its row before its name (花店/LevelUpButton).
@@ -139,7 +140,7 @@ case "wait": Engine.Run(Number(words[1])); break;
         static Vector2? ScreenPointOf(string name)
         {
             var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.activeInHierarchy && Matches(t, name));
-            return target == null ? null : (Vector2)Camera.main.WorldToScreenPoint(target.position);
+            return target == null || Camera.main == null ? null : (Vector2)Camera.main.WorldToScreenPoint(target.position);
         }
 
         static void Swipe(string side)
@@ -159,27 +160,24 @@ case "wait": Engine.Run(Number(words[1])); break;
         // A touch that begins at one point, holds for some seconds, moves to another and ends.
         static void Touch(Vector2 from, Vector2 to, float hold)
         {
-            Feed(from, Vector2.zero, TouchPhase.Began);
+            Feed(from, TouchPhase.Began);
             for (var held = 0f; held < hold; held += 1f / 60)
             {
-                Feed(from, Vector2.zero, TouchPhase.Stationary);
+                Feed(from, TouchPhase.Stationary);
             }
-            var last = from;
             const int moves = 6;
             for (var i = 1; from != to && i <= moves; i++)
             {
-                var next = from + (to - from) * ((float)i / moves);
-                Feed(next, next - last, TouchPhase.Moved);
-                last = next;
+                Feed(from + (to - from) * ((float)i / moves), TouchPhase.Moved);
             }
-            Feed(to, Vector2.zero, TouchPhase.Ended);
+            Feed(to, TouchPhase.Ended);
             Input.SetTouches();
             Engine.Step();
         }
 
-        static void Feed(Vector2 position, Vector2 delta, TouchPhase phase)
+        static void Feed(Vector2 position, TouchPhase phase)
         {
-            Input.SetTouches(new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase });
+            Input.SetTouches(new Touch { fingerId = 0, position = position, phase = phase });
             Engine.Step();
         }
 

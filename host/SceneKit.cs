@@ -5,9 +5,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    /// <summary>
-    /// What the scene builders make again and again: objects, UI objects, labels and buttons.
-    /// </summary>
+    // What the scene builders make again and again: objects, UI objects, labels, buttons and reward items.
     public static class SceneKit
     {
         public static GameObject Obj(string name, Transform parent = null, bool active = true)
@@ -53,6 +51,22 @@ namespace Host
                 button.onClick.AddListener(onClick);
             }
             return button;
+        }
+
+        // One item of a reward or material list: icon, count and id; a material item also shows them as a material.
+        public static UIRewardItem RewardItem(string name, Transform parent, bool material = false)
+        {
+            var item = Ui<UIRewardItem>(name, parent);
+            item.icon = Ui<Image>("Icon", item.transform);
+            item.countTxt = Label("Count", item.transform);
+            item.itemIdTxt = Label("ItemId", item.transform);
+            if (material)
+            {
+                var matItem = item.gameObject.AddComponent<UIMaterialItem>();
+                matItem.icon = item.icon;
+                matItem.count = item.countTxt;
+            }
+            return item;
         }
     }
 }

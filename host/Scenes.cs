@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>
-    /// The game's scenes, built in code as the engine's scene files would hold them.
-    /// </summary>
+    // The game's scenes, built in code as the engine's scene files would hold them.
     public static class Scenes
     {
         public static void Register()

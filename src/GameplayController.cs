@@ -27,7 +27,7 @@ public class GameplayController : MonoBehaviour
     public bool loading = false;
 
     private int level;
-    private bool started = false;
+    private bool playing = false;
     private int currentWall;
     private List<WallController> walls = new List<WallController>();
     private List<BoardController> boards = new List<BoardController>();
@@ -73,6 +73,7 @@ public class GameplayController : MonoBehaviour
 
         if (Var.startGameFromCity)
         {
+            SDKManager.Instance.AnalyticLevel(false);
             onLevelStarted();
         }
     }
@@ -133,7 +134,7 @@ public class GameplayController : MonoBehaviour
     {
         uiMenu.animateOnExit();
         uiGameplay.StartGame();
-        started = true;
+        playing = true;
         StartWall(0);
     }
 
@@ -163,7 +164,7 @@ public class GameplayController : MonoBehaviour
             exitPopup.prepare();
         }
 
-        if (started && IsWallPainted(boards[currentWall]))
+        if (playing && IsWallPainted(boards[currentWall]))
         {
             boards[currentWall].boardCompleted = true;
             StopAllCoroutines();
@@ -189,7 +190,7 @@ public class GameplayController : MonoBehaviour
 
     void OnSwipeEnd(Gesture gesture)
     {
-        if (!started)
+        if (!playing)
         {
             return;
         }
@@ -212,7 +213,7 @@ public class GameplayController : MonoBehaviour
 
     void OnLevelCompleted()
     {
-        started = false;
+        playing = false;
         SDKManager.Instance.AnalyticLevel(true);
         Var.setLevel(level + 1);
         uiLevelCompleted.gameObject.SetActive(true);
@@ -268,21 +269,6 @@ public class GameplayController : MonoBehaviour
     {
         Application.OpenURL("market://details?id=" + Application.identifier);
         ratePopup.gameObject.SetActive(false);
-    }
-
-    public void didSelectRateClose()
-    {
-        ratePopup.gameObject.SetActive(false);
-    }
-
-    public void didSelectExitYes()
-    {
-        Application.Quit();
-    }
-
-    public void didSelectExitNo()
-    {
-        exitPopup.gameObject.SetActive(false);
     }
 
     void OnPurchaseLoadingActivate(bool activate)

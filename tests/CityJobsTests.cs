@@ -181,8 +181,8 @@ public class CityJobsTests
     {
         var s = Screens(City("click MaterialButton; wait 0.5; screen; click MaterialCloseButton; wait 0.5; screen", Prefs("\"item_101\":3")));
         const string item = "text   Canvas/UICity/MaterialPanel/Items/MaterialItem(Clone)/";
-        Assert.Contains(item + "Count: x3\n" + item + "Id: 编号:101\n", s[0]);
-        Assert.Contains(item + "Count: x1\n" + item + "Id: 编号:201\n", s[0]);
+        Assert.Contains(item + "Count: x3\n" + item + "ItemId: 编号:101\n", s[0]);
+        Assert.Contains(item + "Count: x1\n" + item + "ItemId: 编号:201\n", s[0]);
         Assert.DoesNotContain("button Canvas/UICity/MaterialButton", s[0]);
         Assert.Contains("button Canvas/UICity/MaterialButton", s[1]);
         Assert.DoesNotContain("MaterialItem", s[1]);

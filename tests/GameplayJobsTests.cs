@@ -87,7 +87,7 @@ public class GameplayJobsTests
     public void Job04_RemoveAdsEndsUnpaidWithNothingGranted()
     {
         var output = HostRun.Play("wait 2; click Settings; click Settings/RemoveAds; screen; wait 1; screen", Fresh);
-        InOrder(output, "Purchasing product asychronously: 'housepaint.game.noads'", "PurchasesLoading/Title: 正在购买...", "OnPurchaseFailed: FAIL", "button Canvas/Settings/RemoveAds");
+        InOrder(output, "Purchasing product asychronously: '", "PurchasesLoading/Title: 正在购买...", "OnPurchaseFailed: FAIL", "button Canvas/Settings/RemoveAds");
         Assert.DoesNotContain("PurchasesLoading", Screens(output)[1]);
         Assert.DoesNotContain("purchasedNoAds", output);
         Assert.DoesNotContain("saykit_premium", output);

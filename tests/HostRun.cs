@@ -2,10 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-/// <summary>
-/// Runs the start (host/) as a user would: a fresh process fed commands on standard input, with
-/// its own PlayerPrefs file. Returns everything it printed, then the saved PlayerPrefs file.
-/// </summary>
+// Runs the host as a user would: a fresh process fed commands on standard input, with its own
+// PlayerPrefs file. Returns everything it printed, then the saved PlayerPrefs file.
 public static class HostRun
 {
     public static string Play(string commands, string scene = null, string prefs = null)

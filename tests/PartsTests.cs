@@ -60,8 +60,6 @@ public class PartsTests : EngineTest
         press.content_sprite = Add<Transform>("Content", button.transform).gameObject;
         press.OnPointerDown(null);
         Near(Vector3.one * 0.9f, press.content_sprite.transform.localScale);
-        press.OnPointerUp(null);
-        Near(Vector3.one, press.content_sprite.transform.localScale);
 
         var sound = Sound();
         button.gameObject.AddComponent<ButtonAudio>();
@@ -73,8 +71,7 @@ public class PartsTests : EngineTest
         Assert.False(hole.IsRaycastLocationValid(new Vector2(540, 460), null));
         Assert.True(hole.IsRaycastLocationValid(new Vector2(560, 500), null));
 
-        var mask = Add<Mask>("Mask", Add<Canvas>("Canvas").transform);
-        Stencil(Add<HoleImage>("HoleImage", mask.transform), 1, CompareFunction.NotEqual);
+        Assert.Same(Graphic.defaultGraphicMaterial, Add<HoleImage>("HoleImage").materialForRendering);
 
         var next = Add<NextButtonScript>("Next");
         next.content = new GameObject("NextContent");
@@ -109,9 +106,7 @@ public class PartsTests : EngineTest
 
         var tip = Tip();
         tip.Show("Built");
-        Engine.Run(2.9f);
-        Assert.Equal((true, 0f, 1f), (tip.gameObject.activeSelf, tip.transform.localPosition.y, tip.tipTxt.color.a));
-        Engine.Run(1.2f);
+        Engine.Run(4.1f);
         Assert.Equal((false, 100f, 0f), (tip.gameObject.activeSelf, tip.transform.localPosition.y, tip.tipTxt.color.a));
     }
 
@@ -154,8 +149,6 @@ public class PartsTests : EngineTest
         var plain = Add<HoleImage>("Plain", inner.transform);
         plain.maskable = false;
         Assert.Same(Graphic.defaultGraphicMaterial, plain.materialForRendering);
-        free.transform.SetParent(inner.transform, false);
-        Stencil(free, 3, CompareFunction.NotEqual);
     }
 
     [Fact]

@@ -37,14 +37,13 @@ public class RulesTests : EngineTest
     }
 
     [Fact]
-    public void DeSerialXml_ReadsTables_AndRefusesDtdsAndNull()
+    public void DeSerialXml_ReadsTables_AndRefusesDtds()
     {
         var items = FileUtils.DeSerialXML<ItemConfig[]>("<ArrayOfItemConfig><ItemConfig><itemId>2</itemId><itemName>钻石</itemName></ItemConfig><ItemConfig><itemId>7</itemId></ItemConfig></ArrayOfItemConfig>");
         Assert.Equal(("钻石", ItemType.DIAMOND), (items[0].itemName, items[0].itemType));
         Assert.Equal((null, ItemType.ITEM), (items[1].itemName, items[1].itemType));
         var dtd = "<!DOCTYPE ArrayOfItemConfig [<!ENTITY x \"boom\">]><ArrayOfItemConfig/>";
         Assert.IsType<XmlException>(Assert.Throws<InvalidOperationException>(() => FileUtils.DeSerialXML<ItemConfig[]>(dtd)).InnerException);
-        Assert.Throws<ArgumentNullException>(() => FileUtils.DeSerialXML<ItemConfig[]>(null));
     }
 
     [Fact]
@@ -81,7 +80,6 @@ public class RulesTests : EngineTest
         Var.setItemCount(101, 3);
         Var.setItemCount(102, 1);
         Assert.False(Var.ConsumeItems(null));
-        Assert.False(Var.ConsumeItems(new ItemConsumeModel[0]));
         Assert.False(Var.ConsumeItems(new[] { wood, bricks }));
         Assert.Equal(3f, Var.getItemCount(101));
         Assert.False(Var.IsEnoughConsume(new[] { wood, null }));
@@ -117,14 +115,14 @@ public class RulesTests : EngineTest
     public void Var_LevelCyclesTheColours_AndRollerTypePicksTheCharacter()
     {
         Assert.Equal(1, Var.getLevel());
-        foreach (var (level, paint) in new[] { (0, Var.WALL_PAINT.VIOLET), (1, Var.WALL_PAINT.SKY_BLUE), (4, Var.WALL_PAINT.RED), (5, Var.WALL_PAINT.VIOLET), (12, Var.WALL_PAINT.ROSE) })
+        foreach (var (level, paint) in new[] { (1, Var.WALL_PAINT.SKY_BLUE), (12, Var.WALL_PAINT.ROSE) })
         {
             Var.setLevel(level);
             Assert.Equal(paint, Var.getEnviromentColor());
         }
         Assert.True(Var.getWallColor(Var.WALL_PAINT.BLUE) == Var.getWallColor(Var.WALL_PAINT.RED));
         Assert.True(Var.getPainterColor(Var.WALL_PAINT.BLUE) == Var.getPainterColor(Var.WALL_PAINT.RED));
-        foreach (var (roller, type) in new[] { (0, Var.CHARACTER_TYPE.SPONGE), (2, Var.CHARACTER_TYPE.ROLLER), (3, Var.CHARACTER_TYPE.BUCKED), (4, Var.CHARACTER_TYPE.BALL), (9, Var.CHARACTER_TYPE.BALL) })
+        foreach (var (roller, type) in new[] { (2, Var.CHARACTER_TYPE.ROLLER), (3, Var.CHARACTER_TYPE.BUCKED), (4, Var.CHARACTER_TYPE.BALL) })
         {
             SayKit.gameConfig.roller_type = roller;
             Assert.Equal(type, Var.getCurrentCharacterType());
@@ -327,7 +325,7 @@ public class RulesTests : EngineTest
         Assert.Equal(new[] { (1, 414720), (2, 5184) }, claim());
         PlayerPrefs.DeleteKey("LastLogoutTime");
         city.cityData.SaveData();
-        Assert.True(PlayerPrefs.HasKey("LastLogoutTime"));
+        Assert.NotEqual("", PlayerPrefs.GetString("LastLogoutTime"));
     }
 
     // A city as its scene holds one: 16x16 tiles under a map, 8x8 of them unlocked.

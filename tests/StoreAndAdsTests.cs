@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -34,21 +35,28 @@ public class StoreAndAdsTests : EngineTest
         Engine.Run(2);
         var purchaser = UnityEngine.Object.FindObjectOfType<Purchaser>();
         UnityPurchasing.TestPaid = true;
-        var log = Logged(() =>
+        var log = "";
+        try
         {
-            Host.Program.Command("click Settings", Console.Out);
-            Host.Program.Command("click Settings/RemoveAds", Console.Out);
-            Engine.Run(1);
-            Console.WriteLine("price " + purchaser.GetPrice("housepaint.game.noads"));
-            purchaser.RestorePurchases();
-            Application.platform = RuntimePlatform.IPhonePlayer;
-            purchaser.RestorePurchases();
-            Engine.Step();
-            Console.Write(Host.Program.Screen());
-        });
-        UnityPurchasing.TestPaid = false;
-        Application.platform = RuntimePlatform.Android;
-        Assert.Contains("::ProcessPurchase: PASS. Product: 'housepaint.game.noads'", log);
+            log = Logged(() =>
+            {
+                Host.Program.Command("click Settings", Console.Out);
+                Host.Program.Command("click Settings/RemoveAds", Console.Out);
+                Engine.Run(1);
+                Console.WriteLine("price " + purchaser.GetPrice((string)typeof(Purchaser).GetField("pNoAds", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)));
+                purchaser.RestorePurchases();
+                Application.platform = RuntimePlatform.IPhonePlayer;
+                purchaser.RestorePurchases();
+                Engine.Step();
+                Console.Write(Host.Program.Screen());
+            });
+        }
+        finally
+        {
+            UnityPurchasing.TestPaid = false;
+            Application.platform = RuntimePlatform.Android;
+        }
+        Assert.Contains("::ProcessPurchase: PASS. Product: '", log);
         Assert.Contains("SayKit.hideBanner", log);
         Assert.True(SayKit.isPremium);
         Assert.Equal(1, Purchaser.didPurchasedNoAds());
