@@ -104,17 +104,30 @@ namespace Host
             var data = new PointerEventData(EventSystem.current);
             foreach (var handler in button.GetComponents<IPointerDownHandler>())
             {
-                handler.OnPointerDown(data);
+                Send(() => handler.OnPointerDown(data));
             }
             Engine.Step();
             foreach (var handler in button.GetComponents<IPointerUpHandler>())
             {
-                handler.OnPointerUp(data);
+                Send(() => handler.OnPointerUp(data));
             }
-            button.onClick.Invoke();
+            Send(button.onClick.Invoke);
             if (!Engine.Quitting)
             {
                 Engine.Step();
+            }
+        }
+
+        // As the event system does, what a handler throws is logged and the game goes on.
+        static void Send(Action handler)
+        {
+            try
+            {
+                handler();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
             }
         }
 

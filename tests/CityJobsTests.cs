@@ -224,4 +224,17 @@ public class CityJobsTests
         Assert.Contains("CoinLabel: 900\n", output);
         Assert.Contains("DiamondLabel: 10\n", output);
     }
+
+    // The bakery's blueprint is missing, so no free item is rolled.
+    [Fact]
+    public void AClickWhoseHandlerThrowsIsLoggedAndTheGameGoesOn()
+    {
+        var build = "click BuildButton; wait 0.5; click 花店; wait 0.5; ";
+        var output = City(build + build + "click BuildOkButton; wait 0.5; " + build
+            + "tap 3_4; wait 0.5; click MenuDestroyButton; wait 0.5; click BuildOkButton; wait 0.5; click BuildButton; wait 0.5; screen",
+            "{\"ints\":{\"IntoPaintCount\":1,\"IntoCityCount\":2,\"guideComplete\":5,\"level\":6},\"floats\":{\"item_1\":2000,\"item_202\":1}}");
+        var error = output.IndexOf("[Error] System.NullReferenceException");
+        Assert.True(error > 0);
+        Assert.Contains("BuildingPanel/Items/BuildItem(Clone)/Name: 花店", output[error..]);
+    }
 }
