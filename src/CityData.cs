@@ -144,6 +144,8 @@ public class CityData
     public void RemoveBuilding(BuildingData data)
     {
         buildingDatas.Remove(data);
+        // The buff cache is keyed by the count, which the next AddBuilding would bring back.
+        tmpBuildingCount = -1;
         data.Clear();
         data = null;
     }

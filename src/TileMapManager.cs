@@ -266,10 +266,11 @@ public class TileMapManager {
         int HMax = cityManager.hlength-1;
         int HLength = HMax + 1 - HMin;
         // Rows are tried from the centre outward: offsets 0,-1,+1,-2,+2. With hlength 5 the centre
-        // is 2 and the order is 2,1,3,0,4. Columns use the same pattern.
+        // is 2 and the order is 2,1,3,0,4; with 4 it is 1,0,2,-1,3, so one offset more than the
+        // length is tried. Columns use the same pattern.
         int HCenter = (HMin + HMax) >> 1;
 
-        for (var h = 0; h < HLength; h++)
+        for (var h = 0; h <= HLength; h++)
         {
             int HIndex = HCenter + (h % 2 == 0 ? (h / 2): -(h / 2 + 1));
 
@@ -279,7 +280,7 @@ public class TileMapManager {
             int VCenter = (VMin + VMax) >> 1;
 
  
-            for (var v = 0; v < VLength; v++)
+            for (var v = 0; v <= VLength; v++)
             {
 
                 int VIndex = VCenter + (v % 2 == 0 ? (v / 2) : -(v / 2 + 1));
@@ -301,7 +302,8 @@ public class TileMapManager {
     }
 
     /// <summary>
-    /// Same outward search over the full 16x16 grid, centred on _centerNode when given. Cells held
+    /// Same outward search over the full 16x16 grid, centred on _centerNode when given; twice the
+    /// grid's length of offsets reach every cell from a centre at an edge. Cells held
     /// by _target itself count as free, so a building can shift over its own footprint.
     /// </summary>
     public Node GetSuitableNodeAroundTargetNode(Node _centerNode, int _hSize, int _vSize, Building _target)
@@ -317,7 +319,7 @@ public class TileMapManager {
             HCenter = _centerNode.h;
         }
 
-        for (var h = 0; h < HLength; h++)
+        for (var h = 0; h < HLength * 2; h++)
         {
             int HIndex = HCenter + (h % 2 == 0 ? (h / 2) : -(h / 2 + 1));
 
@@ -332,7 +334,7 @@ public class TileMapManager {
                 VCenter = _centerNode.v;
             }
 
-            for (var v = 0; v < VLength; v++)
+            for (var v = 0; v < VLength * 2; v++)
             {
 
                 int VIndex = VCenter + (v % 2 == 0 ? (v / 2) : -(v / 2 + 1));

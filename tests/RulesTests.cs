@@ -262,6 +262,10 @@ public class RulesTests : EngineTest
         map.SetNodeAndNeighborUsed(n[0, 0], 2, 2, true);
         Assert.True(n[0, 1].used);
         Assert.Same(n[0, 2], map.GetUnusedNode());
+        n[6, 0].targetBuilding = own;
+        map.SetNodeAndNeighborUsed(n[6, 0], 7, 8, true);
+        Assert.Same(n[7, 3], map.GetNewSizeSuitableNode(1, 1));
+        map.SetNodeAndNeighborUsed(n[6, 0], 7, 8, false);
 
         var corner = map.TR;
         map.UnlockNewTiles();
@@ -269,6 +273,9 @@ public class RulesTests : EngineTest
         Assert.Equal((9, false, true), (city.hlength, n[8, 8].locked, n[9, 0].locked));
         Near(n[8, 8].GetNodePosition(), map.TR.localPosition);
         Assert.True(corner == null);
+        n[7, 0].targetBuilding = own;
+        map.SetNodeAndNeighborUsed(n[7, 0], 8, 9, true);
+        Assert.Same(n[8, 0], map.GetSuitableNodeAroundTargetNode(n[0, 0], 1, 1, other));
         PlayerPrefs.SetInt("MapUnlockCount", 8);
         Var.AddMapUnlockCount();
         Assert.Equal((8, 16), (Var.GetMapUnlockCount(), city.vlength));
@@ -285,6 +292,12 @@ public class RulesTests : EngineTest
         Put(city, 21, BuildingType.Buff, 6, 6);
         Assert.Equal(1.4f, data.GetBuildingBuffAdded(), 4);
         Assert.Equal(14f, bakery.upgradeConfig.FinalCycle, 3);
+        var removed = Put(city, 21, BuildingType.Buff, 7, 7);
+        Assert.Equal(1.6f, data.GetBuildingBuffAdded(), 4);
+        data.RemoveBuilding(removed.data);
+        var lamp = Put(city, 11, BuildingType.Ornament, 7, 7);
+        Assert.Equal(1.4f, data.GetBuildingBuffAdded(), 4);
+        data.RemoveBuilding(lamp.data);
         var shop = Put(city, 2, BuildingType.Building, 4, 1);
         shop.data.Rotate();
         shop.data.level = 3;
