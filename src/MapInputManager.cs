@@ -222,6 +222,7 @@ public class MapInputManager : MonoBehaviour
         mouseDownPosition = mousePosition;
         isMouseDown = true;
         onLongPress = false;
+        pressTime = 0;
         if (onMouseDown != null)
         {
             onMouseDown.Invoke(mouseDownPosition);

@@ -119,6 +119,8 @@ public class CityJobsTests
         Assert.Equal(".B......xxxxxxxx", Grid(output)[1]);
         Assert.Equal("........xxxxxxxx", Grid(output)[3]);
         Assert.Contains("\\\"xPos\\\":1,\\\"yPos\\\":1", output);
+        var shortPresses = City("drag 860 640 860 640 0.3; drag 476 1024 220 1280 0.3; screen", Prefs("\"item_1\":800", 0, (1, 3, 3)));
+        Assert.Equal("...B....xxxxxxxx", Grid(shortPresses)[3]);
     }
 
     [Fact]
