@@ -84,7 +84,8 @@ public class SoundSingleton : MonoBehaviour
             {
                 instance.audio.clip = audio.clip;
                 instance.audio.volume = audio.volume;
-                setSoundEnabled(is_soundEnabled());
+                instance.setSoundEnabled(is_soundEnabled());
+                instance.audio.Play();
             }
 
             Destroy(gameObject);

@@ -129,6 +129,11 @@ public class PartsTests : EngineTest
         var late = Add<ButtonAudio>("Late");
         late.gameObject.AddComponent<Button>().onClick.Invoke();
         Assert.Null(sound.audio.lastPlayedClip);
+        var next = Add<SoundSingleton>("NextSceneSound", null, false);
+        next.audio = next.gameObject.AddComponent<AudioSource>();
+        next.audio.clip = AudioClip.Create("New_Background", 4410, 1, 44100, false);
+        next.gameObject.SetActive(true);
+        Assert.Equal((sound, "New_Background"), (SoundSingleton.Instance, sound.audio.lastPlayedClip));
     }
 
     [Fact]
