@@ -109,6 +109,8 @@ public class UILevelCompleted : MonoBehaviour
         isloadingad = true;
         SDKManager.Instance.ShowVideo(() =>
         {
+            // Paid once: the button goes, since coming back from the video clears isloadingad.
+            videoBtn.SetActive(false);
             string tips = "额外获得：";
 
             for (int i = 0; i < itemClaims.Count; i++)
@@ -129,6 +131,16 @@ public class UILevelCompleted : MonoBehaviour
     void OnDisable ()
     {
 
+    }
+
+    // The video covers the game; coming back from one that failed or was closed unpaid, the
+    // button may be pressed again.
+    void OnApplicationFocus(bool focus)
+    {
+        if (focus)
+        {
+            isloadingad = false;
+        }
     }
 
     public void refreshRemoveAdsButton()
