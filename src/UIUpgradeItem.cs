@@ -127,7 +127,7 @@ public class UIUpgradeItem : MonoBehaviour
         var perSecond = data.GetCyclePerSecond();
         cycleCount.text = perSecond.currencyNum.ToString("f2") + "/秒";
         level.text = "等级:" + data.level + "";
-        // The CURRENCY_NOT_ENOUGH case leaves freeUpgradeGroup and isFree as they were.
+        // The CURRENCY_NOT_ENOUGH case leaves isFree as it was: a free upgrade needs no currency.
         switch (data.upgradeState)
         {
             case BuildingUpgradeSate.OK: //可升级
@@ -150,9 +150,10 @@ public class UIUpgradeItem : MonoBehaviour
                 }
             case BuildingUpgradeSate.CURRENCY_NOT_ENOUGH: //货币不足
                 {
-                    upgradeBtn.gameObject.SetActive(false);
-                    disableUpgradeBtn.gameObject.SetActive(true);
+                    upgradeBtn.gameObject.SetActive(isFree);
+                    disableUpgradeBtn.gameObject.SetActive(!isFree);
                     price.text = data.GetUpgradeCost().currencyNum.ToString();
+                    freeUpgradeGroup.SetActive(isFree);
                     break;
                 }
         }
