@@ -38,6 +38,7 @@ public class AndroidRateController : MonoBehaviour {
 
             var button = star.GetComponent<Button> ();
 
+            button.onClick.RemoveAllListeners ();
             button.onClick.AddListener (delegate() 
                 {
                 	pressedStar(button, true);

@@ -24,6 +24,8 @@ public class CityTipsItem : MonoBehaviour {
         transform.localPosition = Vector2.zero;
 
         gameObject.SetActive(true);
+        // A callback still waiting from the last tip must not hide this one.
+        StopAllCoroutines();
 
         if (hideTween != null)
         {

@@ -101,7 +101,7 @@ public class MapContainer : MonoBehaviour
         }
         else
         {
-            Debug.LogError(string.Format("Resources/{0}身上没有Building组件！", (config.buildingType == BuildingType.Building ? ConstGameData.BUILDING_PATH : ConstGameData.ORNAMENT_PATH) + config.buildingId));
+            Debug.LogError(string.Format("Resources/{0}身上没有Building组件！", (config.buildingType == BuildingType.Building ? ConstGameData.BUILDING_PATH : config.buildingType == BuildingType.Buff ? ConstGameData.BUFF_PATH : ConstGameData.ORNAMENT_PATH) + config.buildingId));
             return null;
         }
 

@@ -68,7 +68,7 @@ public class PopConfirmBuildMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// OK and Cancel don't wait for the pop-in; each one reports its result and then hides.
+    /// OK and Cancel don't wait for the pop-in; the first of them reports its result and then hides.
     /// </summary>
     public void OnOkClick()
     {
@@ -76,6 +76,7 @@ public class PopConfirmBuildMenu : MonoBehaviour
         {
             resultCallback(true);
         }
+        resultCallback = null;
         OnHide();
 
     }
@@ -86,11 +87,16 @@ public class PopConfirmBuildMenu : MonoBehaviour
         {
             resultCallback(false);
         }
+        resultCallback = null;
         OnHide();
     }
 
     public void OnHide()
     {
+        if (tweener != null)
+        {
+            tweener.Kill();
+        }
         tweener = transform.DOScale(Vector3.zero, 0.3f);
         tweener.SetEase(Ease.InBack);
         tweener.OnComplete(() =>

@@ -99,7 +99,7 @@ public class UIBuildingItem : MonoBehaviour
         // isFree overrides the price and icon visibility set above, so these writes must stay
         // last.
         price.gameObject.SetActive(!isFree);
-        currencyIcon.gameObject.SetActive(!isFree);
+        currencyIcon.gameObject.SetActive(!isFree && currencyIcon.gameObject.activeSelf);
         freeGroup.SetActive(isFree);
     }
 

@@ -220,6 +220,11 @@ public class Var
 
     public static float getItemCount(int itemId, int def = 0)
     {
+        // Coins start at 800 whichever read comes first.
+        if (itemId == 1)
+        {
+            def = 800;
+        }
         float value =  PlayerPrefs.GetFloat("item_" + itemId, def);
         if (value == def)
         {
