@@ -95,11 +95,11 @@ public class BuildingBuildConfig
         int itemId = 0;
         if (currencyType == ItemType.COIN)
         {
-            itemId = 1;
+            itemId = ConstGameData.COIN_ITEM_ID;
         }
         else if (currencyType == ItemType.DIAMOND)
         {
-            itemId = 2;
+            itemId = ConstGameData.DIAMOND_ITEM_ID;
         }
         return (ItemManager.Instance.GetItem(itemId).itemName + "x" + CurrentPrice);
     }

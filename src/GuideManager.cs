@@ -130,8 +130,8 @@ public class GuideManager : MonoBehaviour
     /// <returns></returns>
     public bool IsCompleteGuide()
     {
-        // Only a stored id of exactly 5 counts as finished; any other value returns false.
-        return Var.GetGuideCompleteID() == 5;
+        // Only the last guide's id counts as finished; any other value returns false.
+        return Var.GetGuideCompleteID() == (int)GlobalGuideIndex.建造完成;
     }
 
     void GuideComplete()

@@ -62,7 +62,7 @@ public class OfflineManager : MonoBehaviour
                 bool found = false;
                 for (int j = 0; j < claims.Count; j++)
                 {
-                    if (claims[j].itemId == (config.cycleType == ItemType.COIN ? 1 : 2))
+                    if (claims[j].itemId == (config.cycleType == ItemType.COIN ? ConstGameData.COIN_ITEM_ID : ConstGameData.DIAMOND_ITEM_ID))
                     {
                         claims[j].count += (int)cycleAdd;
                         found = true;
@@ -72,7 +72,7 @@ public class OfflineManager : MonoBehaviour
                 if (!found)
                 {
                     claim = new ItemClaim();
-                    claim.itemId = (config.cycleType == ItemType.COIN ? 1 : 2);
+                    claim.itemId = (config.cycleType == ItemType.COIN ? ConstGameData.COIN_ITEM_ID : ConstGameData.DIAMOND_ITEM_ID);
                     claim.count = (int)cycleAdd;
                     claims.Add(claim);
                 }

@@ -51,15 +51,15 @@ public class TileMapManager {
     {
         // The grid is always 16x16 whatever hlength and vlength are. Nodes outside that rectangle
         // stay locked until UnlockNewTiles.
-        nodes = new Node[16, 16];
+        nodes = new Node[CityManager.MAX_CELL_COUNT, CityManager.MAX_CELL_COUNT];
 
         GameObject nodePrefabPath = null;
 
         Tile tile = null;
 
-        for (var i = 0; i < 16; i++)
+        for (var i = 0; i < CityManager.MAX_CELL_COUNT; i++)
         {
-            for (var j = 0; j < 16; j++)
+            for (var j = 0; j < CityManager.MAX_CELL_COUNT; j++)
             {
                 nodePrefabPath = GameObject.Instantiate(cityManager.tilePrefab);
 
@@ -70,8 +70,8 @@ public class TileMapManager {
                 nodePrefabPath.transform.localScale = new Vector3(cityManager.cellWidth, nodePrefabPath.transform.localScale.y, cityManager.cellWidth);
                 // Column j maps to x and row i to z. With cellWidth 1, node 0_0 sits at (-16,0,16)
                 // and node 15_15 at (-1,0,1), so higher rows lie toward smaller z.
-                nodePrefabPath.transform.localPosition = new Vector3((j-16) * cityManager.cellWidth, 0,
-                                                     (16-i) * cityManager.cellWidth);
+                nodePrefabPath.transform.localPosition = new Vector3((j-CityManager.MAX_CELL_COUNT) * cityManager.cellWidth, 0,
+                                                     (CityManager.MAX_CELL_COUNT-i) * cityManager.cellWidth);
 
                 tile = nodePrefabPath.GetComponent<Tile>();
 

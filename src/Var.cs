@@ -81,7 +81,7 @@ public class Var
     public static void AddMapUnlockCount()
     {
         int count = CityManager.Instance.defaultH + GetMapUnlockCount() +1;
-        if (count>16)
+        if (count > CityManager.MAX_CELL_COUNT)
         {
             return;
         }
@@ -221,7 +221,7 @@ public class Var
     public static float getItemCount(int itemId, int def = 0)
     {
         // Coins start at 800 whichever read comes first.
-        if (itemId == 1)
+        if (itemId == ConstGameData.COIN_ITEM_ID)
         {
             def = 800;
         }
@@ -242,11 +242,11 @@ public class Var
     public static void ReduceItemCount(int itemId, float count)
     {
         setItemCount(itemId, getItemCount(itemId) - count);
-        if (itemId == 1 || itemId == 2)
+        if (itemId == ConstGameData.COIN_ITEM_ID || itemId == ConstGameData.DIAMOND_ITEM_ID)
         {
             EventDispatcher.DispatchEvent(CurrencyChangeEvent.EVENT_NAME, new CurrencyChangeEvent(null)
             {
-                currencyType = itemId == 1 ? ItemType.COIN: ItemType.DIAMOND,
+                currencyType = itemId == ConstGameData.COIN_ITEM_ID ? ItemType.COIN: ItemType.DIAMOND,
                 value = -count
             });
         }
@@ -260,11 +260,11 @@ public class Var
         }
         SDKManager.Instance.AnalyticItem(itemId + "", (int)count, source);
         setItemCount(itemId, getItemCount(itemId) + count);
-        if (itemId == 1 || itemId == 2)
+        if (itemId == ConstGameData.COIN_ITEM_ID || itemId == ConstGameData.DIAMOND_ITEM_ID)
         {
             EventDispatcher.DispatchEvent(CurrencyChangeEvent.EVENT_NAME, new CurrencyChangeEvent(null)
             {
-                currencyType = itemId == 1 ? ItemType.COIN : ItemType.DIAMOND,
+                currencyType = itemId == ConstGameData.COIN_ITEM_ID ? ItemType.COIN : ItemType.DIAMOND,
                 value = count
             });
         }
@@ -274,10 +274,10 @@ public class Var
     {
         if (type == ItemType.COIN)
         {
-            return getItemCount(1, 800);
+            return getItemCount(ConstGameData.COIN_ITEM_ID, 800);
         }else if (type == ItemType.DIAMOND)
         {
-            return getItemCount(2);
+            return getItemCount(ConstGameData.DIAMOND_ITEM_ID);
         }
         Debug.LogError("获取货币类型有误！");
         return 0;
@@ -287,12 +287,12 @@ public class Var
     {
         if (type == ItemType.COIN)
         {
-            setItemCount(1, value);
+            setItemCount(ConstGameData.COIN_ITEM_ID, value);
             return ;
         }
         else if (type == ItemType.DIAMOND)
         {
-            setItemCount(2, value);
+            setItemCount(ConstGameData.DIAMOND_ITEM_ID, value);
             return;
         }
         Debug.LogError("设置货币类型有误！");
@@ -302,12 +302,12 @@ public class Var
     {
         if (type == ItemType.COIN)
         {
-            ReduceItemCount(1, value);
+            ReduceItemCount(ConstGameData.COIN_ITEM_ID, value);
             return;
         }
         else if (type == ItemType.DIAMOND)
         {
-            ReduceItemCount(2, value);
+            ReduceItemCount(ConstGameData.DIAMOND_ITEM_ID, value);
             return;
         }
         Debug.LogError("设置货币类型有误！");
@@ -317,12 +317,12 @@ public class Var
     {
         if (type == ItemType.COIN)
         {
-            addItemCount(1, value, source);
+            addItemCount(ConstGameData.COIN_ITEM_ID, value, source);
             return;
         }
         else if (type == ItemType.DIAMOND)
         {
-            addItemCount(2, value, source);
+            addItemCount(ConstGameData.DIAMOND_ITEM_ID, value, source);
             return;
         }
         Debug.LogError("设置货币类型有误！");

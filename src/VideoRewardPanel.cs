@@ -49,8 +49,7 @@ public class VideoRewardPanel : MonoBehaviour
     {
         SDKManager.Instance.ShowVideo(() =>
         {
-            // Item id 1 is the id GetBuildConsumeDesc uses for COIN.
-            Var.addItemCount(1, totalReward, Umeng.GA.BonusSource.视频奖励);
+            Var.addItemCount(ConstGameData.COIN_ITEM_ID, totalReward, Umeng.GA.BonusSource.视频奖励);
             Hide();
         }, "Video2Currency");
 
