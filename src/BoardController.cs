@@ -47,7 +47,7 @@ public class BoardController : MonoBehaviour
 
             // Tile centers sit at +0.5, so tile (x, z) spans x..x+1; the small y lift keeps tiles
             // just above the board.
-            newTolen.transform.localPosition = new Vector3(0.5f+(float)cur_x, 0.005f, 0.5f + (float)cur_z);
+            newTolen.transform.localPosition = new Vector3(0.5f+cur_x, 0.005f, 0.5f + cur_z);
 
             newTileController.x_pos = cur_x;
 
@@ -77,7 +77,7 @@ public class BoardController : MonoBehaviour
                 // The child's local x and z give its first tile; size minus 1 is the offset of its
                 // last tile.
                 Vector2 startTile = new Vector2(child.gameObject.transform.localPosition.x, child.gameObject.transform.localPosition.z);
-                Vector2 size = new Vector2((float)houseObject.size_x - 1, (float)houseObject.size_y - 1);
+                Vector2 size = new Vector2(houseObject.size_x - 1, houseObject.size_y - 1);
 
                 Vector2 currentTile = startTile;
 

@@ -122,7 +122,7 @@ public class Building : MonoBehaviour
         // The timer restarts from now, not from when the cycle was due. Time past 1.0 is dropped,
         // and a long frame gap pays only once.
         data.productTimeStep = Time.time;
-        Var.addCurrency(upgradeConfig.cycleType, upgradeConfig.FinalCycle, global::Umeng.GA.BonusSource.建筑收益);
+        Var.addCurrency(upgradeConfig.cycleType, upgradeConfig.FinalCycle, Umeng.GA.BonusSource.建筑收益);
 
         UIBuildingProgressManager.Instace.ProductComplete(this, upgradeConfig.FinalCycle);
     }

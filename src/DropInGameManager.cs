@@ -124,7 +124,7 @@ public class DropInGameManager : MonoBehaviour {
         {
             if (instance == null)
             {
-                instance = FindObjectOfType<DropInGameManager>() as DropInGameManager;
+                instance = FindObjectOfType<DropInGameManager>();
             }
             return instance;
         }

@@ -21,8 +21,7 @@ public class FileUtils
             settings.XmlResolver = null;
             using (XmlReader reader = XmlReader.Create(ms, settings))
             {
-                T retObj = (T)ser.Deserialize(reader);
-                return retObj;
+                return (T)ser.Deserialize(reader);
             }
         }
     }

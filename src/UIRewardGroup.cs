@@ -22,7 +22,7 @@ public class UIRewardGroup : MonoBehaviour
         for (int i = 0; i < itemClaims.Length; i++)
         {
             // Creates one item per claim on every call and keeps them in rewards.
-            go = Instantiate(itemClaimPrefab, content) as GameObject;
+            go = Instantiate(itemClaimPrefab, content);
             // Reset after parenting so the prefab shows at its own size under content.
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = new Vector3(0,0.5f,0);

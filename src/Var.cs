@@ -214,8 +214,7 @@ public class Var
 
     public static int getAllBuildingCount()
     {
-        int count = PlayerPrefs.GetInt("buildingDataCount", 0);
-        return count;
+        return PlayerPrefs.GetInt("buildingDataCount", 0);
     }
 
     public static float getItemCount(int itemId, int def = 0)
