@@ -39,15 +39,15 @@ public class BoardController : MonoBehaviour
 
         for(int i = 0; i<tilesCount; i++)
         {
-            var newTolen = Instantiate(tilePrefab, tilesParent.transform);
+            var newTile = Instantiate(tilePrefab, tilesParent.transform);
 
-            var newTileController = newTolen.GetComponent<TileController>();
+            var newTileController = newTile.GetComponent<TileController>();
 
             tiles.Add(newTileController);
 
             // Tile centers sit at +0.5, so tile (x, z) spans x..x+1; the small y lift keeps tiles
             // just above the board.
-            newTolen.transform.localPosition = new Vector3(0.5f+cur_x, 0.005f, 0.5f + cur_z);
+            newTile.transform.localPosition = new Vector3(0.5f+cur_x, 0.005f, 0.5f + cur_z);
 
             newTileController.x_pos = cur_x;
 
@@ -315,9 +315,9 @@ public class BoardController : MonoBehaviour
                 {
                     DOTween.Kill(2221113);
 
-                    float val1 = 1.15f;
+                    float landingScale = 1.15f;
 
-                    painter.transform.localScale = new Vector3(val1, val1, val1);
+                    painter.transform.localScale = new Vector3(landingScale, landingScale, landingScale);
                     painter.transform.DOScale(new Vector3(1, 1, 1), 0.4f).SetEase(Ease.OutElastic, 1, 0.25f).SetId(2221113);
                 }
 

@@ -19,12 +19,12 @@ public static class Tenjin
 
 	public static BaseTenjin getInstance(string apiKey, string sharedSecret)
 	{
-		string text = apiKey + "." + sharedSecret;
-		if (!_instances.ContainsKey(text))
+		string key = apiKey + "." + sharedSecret;
+		if (!_instances.ContainsKey(key))
 		{
-			_instances.Add(text, createTenjin(apiKey, sharedSecret));
+			_instances.Add(key, createTenjin(apiKey, sharedSecret));
 		}
-		return _instances[text];
+		return _instances[key];
 	}
 
 	private static BaseTenjin createTenjin(string apiKey, string sharedSecret)

@@ -53,7 +53,7 @@ public class TileMapManager {
         // stay locked until UnlockNewTiles.
         nodes = new Node[CityManager.MAX_CELL_COUNT, CityManager.MAX_CELL_COUNT];
 
-        GameObject nodePrefabPath = null;
+        GameObject tileObj = null;
 
         Tile tile = null;
 
@@ -61,19 +61,19 @@ public class TileMapManager {
         {
             for (var j = 0; j < CityManager.MAX_CELL_COUNT; j++)
             {
-                nodePrefabPath = GameObject.Instantiate(cityManager.tilePrefab);
+                tileObj = GameObject.Instantiate(cityManager.tilePrefab);
 
-                nodePrefabPath.name = i + "_" + j;
+                tileObj.name = i + "_" + j;
 
-				cityManager.mapContainer.AddTileToMap(nodePrefabPath);
-                nodePrefabPath.transform.localEulerAngles = Vector3.zero; 
-                nodePrefabPath.transform.localScale = new Vector3(cityManager.cellWidth, nodePrefabPath.transform.localScale.y, cityManager.cellWidth);
+				cityManager.mapContainer.AddTileToMap(tileObj);
+                tileObj.transform.localEulerAngles = Vector3.zero; 
+                tileObj.transform.localScale = new Vector3(cityManager.cellWidth, tileObj.transform.localScale.y, cityManager.cellWidth);
                 // Column j maps to x and row i to z. With cellWidth 1, node 0_0 sits at (-16,0,16)
                 // and node 15_15 at (-1,0,1), so higher rows lie toward smaller z.
-                nodePrefabPath.transform.localPosition = new Vector3((j-CityManager.MAX_CELL_COUNT) * cityManager.cellWidth, 0,
+                tileObj.transform.localPosition = new Vector3((j-CityManager.MAX_CELL_COUNT) * cityManager.cellWidth, 0,
                                                      (CityManager.MAX_CELL_COUNT-i) * cityManager.cellWidth);
 
-                tile = nodePrefabPath.GetComponent<Tile>();
+                tile = tileObj.GetComponent<Tile>();
 
                 nodes[i, j] = new Node(i, j, tile, false);
 
