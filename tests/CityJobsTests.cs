@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The city's jobs (14 to 30), each played through the host as a user would. The camera shows 64
+// The city's jobs, each played through the host as a user would. The camera shows 64
 // pixels a unit: node (h, v) is on screen at (540 + 128 * (v - 3.5), 960 - 128 * (h - 3.5)).
 public class CityJobsTests
 {
@@ -29,7 +29,7 @@ public class CityJobsTests
     static string Repeat(string commands, int times) => string.Concat(Enumerable.Repeat(commands, times));
 
     [Fact]
-    public void Job14_EnterTheCityFromTheMenu()
+    public void EnterTheCityFromTheMenu()
     {
         var output = HostRun.Play("wait 3; click City; screen; wait 2; screen", null, "{\"ints\":{\"IntoPaintCount\":1}}");
         Assert.True(output.IndexOf("slider Canvas/LoadingPanel/Slider") < output.IndexOf("scene CityScene"));
@@ -40,7 +40,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job15_BuildPaysOnConfirmOnly()
+    public void BuildPaysOnConfirmOnly()
     {
         var output = City("click BuildButton; wait 0.5; screen; click OrnamentsTab; screen; click BuffsTab; screen; click BuildingsTab; "
             + "click 面包店; wait 0.5; click BuildCancelButton; wait 0.5; screen; click BuildButton; wait 0.5; click 面包店; wait 0.5; "
@@ -61,7 +61,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job16_FreeBuildForAVideo()
+    public void FreeBuildForAVideo()
     {
         var output = Menu("click BuildButton; wait 0.5; " + Repeat("click 免费; wait 0.5; click OrnamentsTab; click BuildingsTab; ", 60)
             + "click BuildOkButton; wait 0.5; screen", Prefs("\"item_1\":0", 0, (1, 3, 3)));
@@ -71,7 +71,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job17_ProductionFillsTheBarAndPaysWithTheBuff()
+    public void ProductionFillsTheBarAndPaysWithTheBuff()
     {
         var s = Screens(City("wait 1.5; screen; wait 2.6; screen", Prefs("\"item_1\":800", 0, (1, 3, 3), (21, 5, 5))));
         Assert.Contains("ProgressWidget(Clone)/Slider: 0.5\n", s[0]);
@@ -81,7 +81,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job18_UpgradeTenTimesThenFreeToTheMaximum()
+    public void UpgradeTenTimesThenFreeToTheMaximum()
     {
         var s = Screens(Menu("click UpgradeButton; wait 0.4; " + Repeat("click LevelUpButton; ", 10) + "screen; click LevelUpButton; wait 0.2; screen; "
             + "click UpgradeCloseButton; wait 0.5; click UpgradeButton; wait 0.4; screen",
@@ -99,7 +99,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job19_TappingABuildingPopsItsMenu()
+    public void TappingABuildingPopsItsMenu()
     {
         var s = Screens(City("tap 面包店; wait 0.5; screen; click MenuUpgradeButton; wait 0.5; screen; click UpgradeCloseButton; wait 0.5; "
             + "tap 路灯; wait 0.5; screen", Prefs("\"item_1\":800", 0, (1, 3, 3), (11, 5, 5))));
@@ -113,7 +113,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job20_LongPressDragsABuilding()
+    public void LongPressDragsABuilding()
     {
         var output = City("drag 476 1024 220 1280 1; screen", Prefs("\"item_1\":800", 0, (1, 3, 3)));
         Assert.Equal(".B......xxxxxxxx", Grid(output)[1]);
@@ -124,7 +124,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job21_RotateTurnsTheFootprint()
+    public void RotateTurnsTheFootprint()
     {
         var output = City("tap 花店; wait 0.5; click MenuRotateButton; wait 0.5; screen", Prefs("\"item_1\":800", 0, (2, 6, 5)));
         Assert.Contains("可以旋转", output);
@@ -134,7 +134,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job22_RemoveFreesTheGroundAndThePrice()
+    public void RemoveFreesTheGroundAndThePrice()
     {
         var output = City("tap 面包店; wait 0.5; click MenuDestroyButton; wait 0.5; click BuildButton; wait 0.5; screen",
             Prefs("\"item_1\":800", 0, (1, 3, 3)));
@@ -144,7 +144,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job23_UnlockTakesTheItemsThenWantsTheNextLevel()
+    public void UnlockTakesTheItemsThenWantsTheNextLevel()
     {
         var output = City("tap 8_0; wait 1; screen; click ConfirmYesButton; wait 0.5; tap 9_0; wait 0.5; screen",
             Prefs("\"item_101\":2,\"item_102\":2"));
@@ -157,7 +157,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job24_OfflineEarningsDoubledForAVideo()
+    public void OfflineEarningsDoubledForAVideo()
     {
         var s = Screens(Menu("screen; click OfflineDoubleButton; wait 0.5; screen", Prefs("\"item_1\":800", 3600, (1, 3, 3))));
         var earned = int.Parse(Regex.Match(s[0], @"RewardItem\(Clone\)/Count: x(\d+)").Groups[1].Value);
@@ -168,7 +168,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job25_TooFewCoinsOffersAMinuteOfProduction()
+    public void TooFewCoinsOffersAMinuteOfProduction()
     {
         var s = Screens(Menu("click UpgradeButton; wait 0.4; click LevelUpButton; wait 0.5; screen; wait 2; screen; click VideoRewardButton; wait 0.5; screen",
             Prefs("\"item_1\":10", 0, (1, 3, 3))));
@@ -179,7 +179,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job26_MaterialsPanelListsCounts()
+    public void MaterialsPanelListsCounts()
     {
         var s = Screens(City("click MaterialButton; wait 0.5; screen; click MaterialCloseButton; wait 0.5; screen", Prefs("\"item_101\":3")));
         const string item = "text   Canvas/UICity/MaterialPanel/Items/MaterialItem(Clone)/";
@@ -191,7 +191,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job27_LeavingAndComingBackKeepsTheCity()
+    public void LeavingAndComingBackKeepsTheCity()
     {
         var output = City("click BuildButton; wait 0.5; click 面包店; wait 0.5; click BuildOkButton; click UpgradeButton; wait 0.5; click LevelUpButton; "
             + "click UpgradeCloseButton; wait 0.5; click PaintButton; wait 3; click Back; wait 3; click City; wait 2; click UpgradeButton; wait 0.5; screen", Prefs("\"item_1\":800"));
@@ -201,7 +201,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job28_CameraPansButNotWhileABuildingIsDragged()
+    public void CameraPansButNotWhileABuildingIsDragged()
     {
         var output = City("drag 540 960 412 960; drag 348 1024 220 1024 1; tap 220 1024; wait 0.5; screen", Prefs("\"item_1\":800", 0, (1, 3, 3)));
         Assert.Equal("..B.....xxxxxxxx", Grid(output)[3]);
@@ -209,7 +209,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job29_HomeGoesToTheMenuAndPaintStartsAtOnce()
+    public void HomeGoesToTheMenuAndPaintStartsAtOnce()
     {
         var output = City("click HomeButton; wait 3; screen; click City; wait 2; click PaintButton; wait 3; screen", Prefs("\"item_1\":800"));
         var menu = output[output.IndexOf("scene GameplayScene")..output.IndexOf("scene CityScene", output.IndexOf("scene GameplayScene"))];
@@ -220,7 +220,7 @@ public class CityJobsTests
     }
 
     [Fact]
-    public void Job30_TestButtonsAddCoinsAndDiamonds()
+    public void TestButtonsAddCoinsAndDiamonds()
     {
         var output = City("click AddCoinButton; click AddDiamondButton; screen", Prefs("\"item_1\":800"));
         Assert.Contains("CoinLabel: 900\n", output);

@@ -50,7 +50,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job01_StartRunsSayKitThenLoadsGameplaySceneWithProgress()
+    public void StartRunsSayKitThenLoadsGameplaySceneWithProgress()
     {
         var output = HostRun.Play("screen; wait 0.02; screen; wait 1", Fresh);
         InOrder(output, "SayKit.init", "Tenjin init YOUR_TENJIN_API_KEY", "SayKit.showBanner", "scene LoadingScene",
@@ -59,7 +59,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job02_MenuStartsSdkGuidesFirstRunAndPlaysOnlyTheFirstPicture()
+    public void MenuStartsSdkGuidesFirstRunAndPlaysOnlyTheFirstPicture()
     {
         var output = HostRun.Play("wait 2; screen; click Right; click Play; click Left; click Play", Fresh);
         InOrder(output, "Umeng start umeng_app_key common", "scene GameplayScene", "[Android] LoadVideoAd(video)", "[Android] LoadFullVideoAd(full_video)",
@@ -70,7 +70,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job03_SettingsToggleSoundRevokeConsentAndHideBoughtRemoveAds()
+    public void SettingsToggleSoundRevokeConsentAndHideBoughtRemoveAds()
     {
         var screens = Screens(HostRun.Play("wait 2; click Settings; screen; click Sound; click Gdpr; screen; click Settings/Close; screen", Fresh, Prefs("\"purchasedNoAds\":1")));
         Assert.Contains("Settings/Sound/On: 声音：开", screens[0]);
@@ -84,7 +84,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job04_RemoveAdsEndsUnpaidWithNothingGranted()
+    public void RemoveAdsEndsUnpaidWithNothingGranted()
     {
         var output = HostRun.Play("wait 2; click Settings; click Settings/RemoveAds; screen; wait 1; screen", Fresh);
         InOrder(output, "Purchasing product asychronously: '", "PurchasesLoading/Title: 正在购买...", "OnPurchaseFailed: FAIL", "button Canvas/Settings/RemoveAds");
@@ -94,7 +94,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job05_BackKeyShowsExitPopupNoHidesYesQuits()
+    public void BackKeyShowsExitPopupNoHidesYesQuits()
     {
         var output = HostRun.Play("wait 2; key Escape; screen; click No; screen; key Escape; click Yes; screen", Fresh);
         var screens = Screens(output);
@@ -105,7 +105,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job06_SwipesPaintLevelOneAndCompleteItWithDropsAndBlueprint()
+    public void SwipesPaintLevelOneAndCompleteItWithDropsAndBlueprint()
     {
         var output = HostRun.Play("wait 2; swipe up; screen; click Play; swipe left; wait 0.3; screen; " + Swipes("right down left up right") + "; screen; "
             + Swipes("up right down left up left up down up right down right up left up right left up left up right left down right down left up") + "; wait 2; screen", Fresh);
@@ -124,14 +124,14 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job07_PainterWearsTheConfiguredSkinInTheLevelsColour()
+    public void PainterWearsTheConfiguredSkinInTheLevelsColour()
     {
         var output = HostRun.Play("click Play; wait 0.5; screen", "GameplayScene", Prefs("\"level\":3"));
         Assert.Contains("(painter Character_Sponge GREEN)", output);
     }
 
     [Fact]
-    public void Job08_SkipButtonAfterDelayFinishesTheWallForAVideo()
+    public void SkipButtonAfterDelayFinishesTheWallForAVideo()
     {
         var output = HostRun.Play("wait 2; click Play; wait 19.5; screen; wait 0.6; screen; click Skip; wait 0.5; screen", Fresh);
         var screens = Screens(output);
@@ -142,7 +142,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job09_LevelRewardDoublesOnceThenNextLevel()
+    public void LevelRewardDoublesOnceThenNextLevel()
     {
         var output = HostRun.Play("wait 2; click Play; " + SkipAll + "wait 3; click Double; click Double; wait 1; screen; wait 6; screen", Fresh);
         var screens = Screens(output);
@@ -155,7 +155,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job10_NextLevelAndBackToMenuReloadTheSceneThroughTheFader()
+    public void NextLevelAndBackToMenuReloadTheSceneThroughTheFader()
     {
         var output = HostRun.Play("wait 2; click Play; " + SkipAll + "wait 3; click Next; click Next; wait 2; screen; "
             + "click UnlockBuildingTip/Close; click Play; click Back; wait 2; screen", Fresh);
@@ -168,7 +168,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job11_RatePopupAtItsLevelLightsStarsAndOpensTheStore()
+    public void RatePopupAtItsLevelLightsStarsAndOpensTheStore()
     {
         var output = HostRun.Play("click Play; " + SkipAll + "wait 3; click Rate; click Star3; screen; click Rate; screen", "GameplayScene", Prefs("\"level\":2"));
         var screens = Screens(output);
@@ -178,7 +178,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job12_FiveGuidesAcrossMenuAndCityTypeOutAndTheLastTapTurnsTheBannerOn()
+    public void FiveGuidesAcrossMenuAndCityTypeOutAndTheLastTapTurnsTheBannerOn()
     {
         var output = HostRun.Play("wait 0.9; screen; wait 1.5; screen; click Play; click Back; wait 3; screen; click City; wait 4; screen; click BuildButton; wait 2; screen; "
             + "click BuildItem(Clone); wait 1; click BuildOkButton; wait 2; screen; tap 540 1700; wait 1; screen; click HomeButton; wait 3", Fresh,
@@ -194,7 +194,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job13_AdsReachTheAndroidBridgeAndEachVideoPaysOnce()
+    public void AdsReachTheAndroidBridgeAndEachVideoPaysOnce()
     {
         var output = HostRun.Play("click Play; " + SkipAll + "wait 3; click Next; wait 2; click UnlockBuildingTip/Close", "GameplayScene",
             Prefs("\"level\":3,\"guideComplete\":5,\"IntoPaintCount\":1,\"IntoCityCount\":1"));
@@ -206,7 +206,7 @@ public class GameplayJobsTests
     }
 
     [Fact]
-    public void Job31_ComposerPreparesEveryWallWithoutPainterOrItem()
+    public void ComposerPreparesEveryWallWithoutPainterOrItem()
     {
         var output = HostRun.Play("screen", "ComposerScene");
         Assert.Equal(4, Count(output, "wall   Level/"));

@@ -4,7 +4,7 @@ using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 32 and 33: the edit-mode helpers and the UI parts, each on its own objects.
+// The edit-mode helpers and the UI parts, each on its own objects.
 [Collection("engine")]
 public class PartsTests : EngineTest
 {

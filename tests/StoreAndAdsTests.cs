@@ -28,7 +28,7 @@ public class StoreAndAdsTests : EngineTest
     }
 
     [Fact]
-    public void Job04_PaidRemoveAdsGrantsPremiumHidesBannerAndRefreshesButtons()
+    public void PaidRemoveAdsGrantsPremiumHidesBannerAndRefreshesButtons()
     {
         Host.Scenes.Register();
         SceneManager.LoadScene("GameplayScene");
@@ -68,7 +68,7 @@ public class StoreAndAdsTests : EngineTest
     }
 
     [Fact]
-    public void Job13_MidFeedInFeedAndFullScreenVideoReachTheAndroidBridge()
+    public void MidFeedInFeedAndFullScreenVideoReachTheAndroidBridge()
     {
         var sdk = SDKManager.Instance;
         var log = Logged(() =>
